@@ -54,12 +54,16 @@ public class SafeAreaCanvas : MonoBehaviour
     private void UpdateSafeArea() {
         this.RectTransform.anchorMin = Vector2.zero;
         this.RectTransform.anchorMax = Vector2.one;
+        // The offsets are cleared and the size is taken once, so that neither the previous safe area nor the
+        // offsetMin just set shrinks the canvas size that both offsets are measured against.
+        this.RectTransform.offsetMin = this.RectTransform.offsetMax = Vector2.zero;
+        var size = this.RectTransform.rect.size;
         // Screen.safeArea is in pixels and is turned into a fraction of the screen, then into
         // canvas units. Example: with xMin 44 on a 1170-pixel width and a rect 1000 wide, the left
         // offset is about 37.6.
-        this.RectTransform.offsetMin = new Vector2(Screen.safeArea.xMin / Screen.width * this.RectTransform.rect.width, Screen.safeArea.yMin / Screen.height * this.RectTransform.rect.height);
+        this.RectTransform.offsetMin = new Vector2(Screen.safeArea.xMin / Screen.width * size.x, Screen.safeArea.yMin / Screen.height * size.y);
         // The max offsets are negative distances from the right and top edges, which is why the
         // full rect width and height are subtracted.
-        this.RectTransform.offsetMax = new Vector2(Screen.safeArea.xMax / Screen.width* RectTransform.rect.width - this.RectTransform.rect.width, Screen.safeArea.yMax / Screen.height * RectTransform.rect.height - this.RectTransform.rect.height);
+        this.RectTransform.offsetMax = new Vector2(Screen.safeArea.xMax / Screen.width * size.x - size.x, Screen.safeArea.yMax / Screen.height * size.y - size.y);
     }
 }
