@@ -22,7 +22,7 @@ namespace UnityEngine.Events {
 
 namespace UnityEngine.UI {
     public class Text : Component {
-        public string text;
+        public string text = "";
         public Color color = Color.white;
     }
 
