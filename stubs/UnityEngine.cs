@@ -295,11 +295,11 @@ namespace UnityEngine {
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static int screenWidth = 1920, screenHeight = 1080;
         internal static Rect safeArea = new Rect(0, 0, 1920, 1080);
-        public static int touchCount;
         /// <summary>
-        /// Mouse and touch state for the frames to come; keyDown holds for the next frame only.
+        /// The device for the frames to come (keyDown holds for the next frame only), and whether Application.Quit was called.
         /// </summary>
         public static bool mouseHeld, quitCalled;
+        public static int touchCount;
         public static KeyCode? keyDown;
 
         public static void SetScreen(int width, int height, Rect safeArea) {
@@ -349,7 +349,7 @@ namespace UnityEngine {
             return true;
         }
 
-        static void Print(GameObject gameObject, List<string> lines, List<Button> buttons) {
+        private static void Print(GameObject gameObject, List<string> lines, List<Button> buttons) {
             if(!gameObject.activeInHierarchy) {
                 return;
             }
@@ -401,7 +401,7 @@ namespace UnityEngine {
         /// <summary>
         /// Calls a lifecycle method by name, as Unity does, private ones too.
         /// </summary>
-        static void Call(Component component, string method) {
+        private static void Call(Component component, string method) {
             if(component is MonoBehaviour) {
                 var found = component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
                 found?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, null, null);
