@@ -47,7 +47,6 @@ namespace UnityEngine {
         public static void Destroy(Object obj) {
             var gameObject = (GameObject)obj;
             gameObject.transform.Attach(null);
-            Host.roots.Remove(gameObject);
             Host.Destroyed(gameObject);
         }
     }
@@ -149,9 +148,8 @@ namespace UnityEngine {
             this.parent?.children.Remove(this);
             this.parent = parent;
             parent?.children.Add(this);
-            if(parent != null) {
-                Host.roots.Remove(this.gameObject);
-            }
+            // Only new objects are roots; an object attached to a parent, or destroyed, is not one any more.
+            Host.roots.Remove(this.gameObject);
         }
     }
 
