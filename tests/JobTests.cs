@@ -134,9 +134,9 @@ public class JobTests : IDisposable {
         Host.SetScreen(1170, 2532, new Rect(0, 102, 1170, 2364));
         Program.Settle(1.0f / 60.0f);
         Assert.Equal((0, 102, 0, -66), (canvas.offsetMin.x, canvas.offsetMin.y, canvas.offsetMax.x, canvas.offsetMax.y));
-        Host.SetScreen(2532, 1170, new Rect(132, 0, 2268, 1170));
+        Host.SetScreen(2532, 1170, new Rect(132, 63, 2268, 1107));
         Program.Settle(1.0f / 60.0f);
-        Assert.Equal((132, 0, -132, 0), (canvas.offsetMin.x, canvas.offsetMin.y, canvas.offsetMax.x, canvas.offsetMax.y));
+        Assert.Equal((132, 63, -132, 0), (canvas.offsetMin.x, canvas.offsetMin.y, canvas.offsetMax.x, canvas.offsetMax.y));
     }
 
     [Fact]
