@@ -68,13 +68,13 @@ public class GameSelector : MonoBehaviour
             // The outgoing group fades over 0.5 s and the incoming one waits 0.5 s before it
             // starts, so the two never overlap; each side is deactivated only in the OnComplete of
             // its own fade.
-            this.inkControllerCanvasGroup.DOFade(0.0f, 0.5f).OnComplete(new TweenCallback(this.OnCompleteActivation));
+            this.inkControllerCanvasGroup.DOFade(0.0f, 0.5f).OnComplete(this.OnCompleteActivation);
             this.canvasGroup.gameObject.SetActive(true);
             this.canvasGroup.DOFade(1.0f, 0.5f).SetDelay(0.5f);
         } else {
             // A repeated call within the same 0.5 s starts a second tween on the same group
             // without killing the first, so both tweens run and both OnComplete callbacks fire.
-            this.canvasGroup.DOFade(0.0f, 0.5f).OnComplete(new TweenCallback(this.OnCompleteDeactivation));
+            this.canvasGroup.DOFade(0.0f, 0.5f).OnComplete(this.OnCompleteDeactivation);
             this.inkControllerCanvasGroup.gameObject.SetActive(true);
             this.inkControllerCanvasGroup.DOFade(1.0f, 0.5f).SetDelay(0.5f);
         }
