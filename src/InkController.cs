@@ -184,9 +184,8 @@ public class InkController : MonoBehaviour
         choice.Text.text = text;
         choice.Show(index);
         // Assumes the button prefab carries a HorizontalLayoutGroup on its root; GetComponent
-        // returns null otherwise and the next line throws.
-        var horizontalLayoutGroup = choice.GetComponent<HorizontalLayoutGroup>(); //Sets the height of the story part, so it does not fill up the screen.
-        horizontalLayoutGroup.childForceExpandHeight = false;
+        // returns null otherwise and this line throws.
+        choice.GetComponent<HorizontalLayoutGroup>().childForceExpandHeight = false; //Sets the height of the story part, so it does not fill up the screen.
 
         return choice.Button;
     }

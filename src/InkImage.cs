@@ -33,8 +33,7 @@ public class InkImage : MonoBehaviour
     public void SetImage(string imageName, string folder) {
         // Resources.Load returns null when nothing is found at the path, and the Image then has no
         // sprite. The path is built with Path.Combine and has no file extension.
-        var resource = Resources.Load<Sprite>(Path.Combine(folder, imageName)); //Loads the sprite from Resources file. By default, all player resources (even if not used) is stored here.
-        this.image.sprite = resource;
+        this.image.sprite = Resources.Load<Sprite>(Path.Combine(folder, imageName)); //Loads the sprite from Resources file. By default, all player resources (even if not used) is stored here.
     }
     /// <summary>
     /// Fades in an image with a delay.
