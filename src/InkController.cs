@@ -117,21 +117,21 @@ public class InkController : MonoBehaviour
         // The index runs across images, texts and buttons alike, so the fade delays follow the
         // order of creation. It resets to 0 on every refresh, so each new batch starts fading at
         // once.
-        var choiceIndex = 0;
+        var viewIndex = 0;
         while(this.story.canContinue) {
             var text = this.story.Continue();
             var tags = this.story.currentTags; //Tags are basically asking for an image.
             // Each tag is taken to be an image name, and those images are placed before the
             // paragraph's text.
             for(int i = 0; i < tags.Count; ++i) {
-                this.CreateImageView(tags[i], choiceIndex);
-                ++choiceIndex;
+                this.CreateImageView(tags[i], viewIndex);
+                ++viewIndex;
             }
             text = text.Trim();
             // Lines that are empty after trimming create no view and use no fade slot.
             if(!string.IsNullOrWhiteSpace(text)) {
-                this.CreateContentView(text, choiceIndex);
-                ++choiceIndex;
+                this.CreateContentView(text, viewIndex);
+                ++viewIndex;
             }
         }
         // The spacer sits between the passage and the choices. It is removed again on the next
@@ -140,14 +140,14 @@ public class InkController : MonoBehaviour
         if(this.story.currentChoices.Count > 0) { //Get the next choices.
             for(int i = 0; i < story.currentChoices.Count; i++) {
                 var choice = story.currentChoices[i];
-                var button = this.CreateChoiceView(choice.text.Trim(), choiceIndex);
+                var button = this.CreateChoiceView(choice.text.Trim(), viewIndex);
                 // The lambda captures choice, which is declared inside the loop, so each button
                 // keeps its own choice and not the last one.
                 button.onClick.AddListener(() => OnClickChoiceButton(choice));
-                ++choiceIndex;
+                ++viewIndex;
             }
         } else { //A choice button that returns back to main menu.
-            var exitButton = this.CreateChoiceView("Konec příběhu.\nZpět do hlavního menu", choiceIndex);
+            var exitButton = this.CreateChoiceView("Konec příběhu.\nZpět do hlavního menu", viewIndex);
             exitButton.onClick.AddListener(() => {
                 this.gameObject.SetActive(false);
                 this.gameSelector.Activate(true);
