@@ -8,9 +8,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job (../shared/JOBS.md), each through the scene as the player builds it, clicking its buttons as a user does.
+/// Tests of the game, each through the scene as the player builds it, clicking its buttons as a user does.
 /// </summary>
-public class JobTests : IDisposable {
+public class GameTests : IDisposable {
     private const string EndButton = "[1] Konec příběhu. / Zpět do hlavního menu";
     private readonly Scene scene = new Scene();
 
