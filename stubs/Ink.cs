@@ -39,8 +39,8 @@ namespace Ink.Runtime {
 
         public string Continue() => this.Call("Continue").AsString();
 
-        public void ChooseChoiceIndex(int choiceIdx) {
-            this.Call("ChooseChoiceIndex", choiceIdx);
+        public void ChooseChoiceIndex(int choiceIndex) {
+            this.Call("ChooseChoiceIndex", choiceIndex);
         }
 
         private JsValue Call(string method, params JsValue[] arguments) {
